@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Base for anything driven by a Unit; subclasses act every frame through UpdateBehaviour.
+/// </summary>
+public class Character : AObject
+{
+    [SerializeField] internal Unit unit;
+    internal virtual void UpdateBehaviour(float fixedDeltaTime){}
+
+    internal virtual void Init(PlayerStats playerStats, View view = null, PadViewController padVc = null)
+    {
+        unit.Init(playerStats, view);
+    }
+
+    private void Update()
+    {
+        // Receives the frame delta, whatever the override's parameter is called.
+        UpdateBehaviour(Time.deltaTime);
+    }
+
+    public void SetViewActive(bool active)
+    {
+        unit.SetViewActive(active);
+    }
+}
