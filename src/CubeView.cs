@@ -37,7 +37,7 @@ public class CubeView : View {
 	}
 
     public void OnNeighbourStatusChange(CubeUnit.ECubeUnitStatus status) {
-        if (_downSprite != null && status == CubeUnit.ECubeUnitStatus.FreeFromDown) {
+        if (_downSprite != null && status == CubeUnit.ECubeUnitStatus.FreeFromBelow) {
             _spriteRenderer.sprite = _downSprite;
         }
 

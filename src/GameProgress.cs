@@ -72,3 +72,39 @@ public class ObscuredGameProgressData {
   public ObscuredInt OverallDiamondsCount;
   public Vector2[] CaveEnterPosition;
 }
+
+/// <summary>
+/// The player's progress: kept obscured in memory, saved and loaded in plain form.
+/// </summary>
+public static class GameProgress {
+  private const string FileName = "progress.json";
+
+  public static ObscuredGameProgressData Data { get; private set; }
+
+  private static string FilePath => System.IO.Path.Combine(Application.persistentDataPath, FileName);
+
+  /// <summary>
+  /// Without a save, starts fresh with an empty list of completed levels.
+  /// </summary>
+  public static void Load() {
+    var data = System.IO.File.Exists(FilePath)
+      ? JsonUtility.FromJson<GameProgressData>(System.IO.File.ReadAllText(FilePath))
+      : new GameProgressData { PassedLevelsList = new LevelCollectedDiamonds() };
+    Data = data.ToObscuredData();
+  }
+
+  public static void Save() {
+    System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+    System.IO.File.WriteAllText(FilePath, JsonUtility.ToJson(GameProgressData.FromObscuredData(Data)));
+  }
+
+  /// <summary>
+  /// Keeps the best count for the level's scene, so a worse run never lowers it.
+  /// </summary>
+  public static void SetCollectedDiamonds(LevelConfig level, int count) {
+    if (!Data.CompletedLevelsList.TryGetValue(level.SceneName, out var best) || count > best) {
+      Data.CompletedLevelsList[level.SceneName] = count;
+    }
+    Save();
+  }
+}

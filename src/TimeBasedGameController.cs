@@ -1,4 +1,5 @@
 using System.Collections;
+using FunnyMiner;
 using UnityEngine;
 
 /// <summary>
@@ -35,7 +36,7 @@ public class TimeBasedGameController : GameController {
     if (DeathMenuVC == null) {
       TimePassedVC = ViewControllerExtensions.InstantiateViewController<TimePassedMenuViewController>(null, true, null);
       ViewManager.Instance.AddViewController(TimePassedVC, true);
-      TimePassedVC.Init();
+      TimePassedVC.Init(_levelConfig, _levelConfig.ChooseLevelMapConfig);
       // Both buttons go to StartLevelEvent; exit and restart are not told apart here.
       TimePassedVC.OnExitButtonPressed += StartLevelEvent;
       TimePassedVC.OnRestartButtonPressed += StartLevelEvent;

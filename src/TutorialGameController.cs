@@ -1,4 +1,5 @@
 using System;
+using FunnyMiner;
 using UnityEngine;
 
 /// <summary>

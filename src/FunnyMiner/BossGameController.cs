@@ -72,6 +72,7 @@ namespace FunnyMiner
             {
                 var background = Instantiate(_backgroundBehaviour);
                 background.Init(_autoMovingObject.transform, Camera.main.transform);
+                background.GetComponent<ObjectBackgroundBehaviour>()?.Init(_autoMovingObject.transform, Camera.main.transform, GetLevelBorders(_defaultLevelField));
             }
             else
             {

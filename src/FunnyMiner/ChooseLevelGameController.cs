@@ -202,8 +202,8 @@ namespace FunnyMiner
             {
                 ChooseLevelVc = ViewControllerExtensions.InstantiateViewController<ChooseLevelViewController>(null);
                 ViewManager.Instance.AddViewController(ChooseLevelVc);
-                // Unlike the door setup, this lookup has no fallback.
-                ChooseLevelVc.Init(config, LevelCollectedDiamonds[config.SceneName]);
+                // A level never finished opens with 0 diamonds, as its door shows.
+                ChooseLevelVc.Init(config, LevelCollectedDiamonds.GetValueOrDefault(config.SceneName));
                 ChooseLevelVc.OnChooseLevelButtonPressed += () =>
                 {
                     SavePlayerCharacterPosition();

@@ -130,6 +130,7 @@ namespace FunnyMiner
             {
                 var background = Instantiate(_backgroundBehaviour);
                 background.Init(Camera.main.transform, Camera.main.transform);
+                background.GetComponent<ObjectBackgroundBehaviour>()?.Init(Camera.main.transform, Camera.main.transform, GetLevelBorders(_defaultLevelField));
             }
             else
             {

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a piece whose renderer GEColorComponent recolours.
+/// </summary>
+public class GEColorParticle : AObject
+{
+}
