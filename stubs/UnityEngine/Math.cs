@@ -126,7 +126,7 @@ namespace UnityEngine
         public static float Max(float a, float b) => Math.Max(a, b);
         public static float Sqrt(float v) => (float)Math.Sqrt(v);
         public static float Clamp01(float v) => Clamp(v, 0, 1);
-        /// <summary>Unlike Math.Clamp, a minimum above the maximum does not throw: the maximum wins.</summary>
+        /// <summary>Unlike Math.Clamp, a minimum above the maximum does not throw: the minimum wins.</summary>
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);

@@ -66,8 +66,10 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject._kept = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object =>
-            Engine.LiveObjects().SelectMany(g => g._components).OfType<T>().FirstOrDefault(c => c != null);
+        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
+
+        public static T[] FindObjectsOfType<T>() where T : Object =>
+            Engine.LiveObjects().SelectMany(g => g._components.Cast<Object>().Prepend(g)).OfType<T>().Where(c => c != null).ToArray();
     }
 
     public class ScriptableObject : Object
@@ -122,6 +124,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => _components.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => _components.OfType<T>().ToArray();
         public T[] GetComponentsInChildren<T>() => transform.Walk().SelectMany(t => t.gameObject._components.OfType<T>()).ToArray();
     }
 
@@ -132,7 +135,9 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
+        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
+        public T GetComponentInParent<T>() => transform.parent == null ? GetComponent<T>() : GetComponent<T>() ?? transform.parent.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component

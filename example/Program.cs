@@ -1,0 +1,139 @@
+// The example does the engine's part: it builds the assets, prefabs and scenes that the editor
+// would hold, runs the frame loop, and stands in for the keyboard and the clicks. Commands come
+// from standard input; README.md lists them.
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+namespace FunnyMiner.Example
+{
+    public static class Game
+    {
+        /// <summary>A fresh player: the assets and scenes registered, the boot scene loaded and one frame run.</summary>
+        public static void Boot()
+        {
+            Engine.Reset();
+            BuffController.OnBuffEnabled = null;
+            PlayerVariablesController.Instance.OnLevelDiamondsCountUpdate = null;
+            Time.timeScale = 1;
+            Assets.Register();
+            Scenes.Register();
+            SceneManager.LoadScene("Boot");
+            Engine.Frame();
+        }
+
+        public static void Frames(int count)
+        {
+            for (var i = 0; i < count && !Application.QuitRequested; i++) Engine.Frame();
+        }
+
+        public static Button Button(string name) =>
+            UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.activeInHierarchy && string.Equals(b.name, name, StringComparison.OrdinalIgnoreCase));
+
+        /// <summary>Clicks a shown button: press, release and click, then one frame.</summary>
+        public static bool Click(string name)
+        {
+            var button = Button(name);
+            if (button == null) return false;
+            Press(button, true);
+            Press(button, false);
+            button.onClick.Invoke();
+            Engine.Frame();
+            return true;
+        }
+
+        private static void Press(Button button, bool down)
+        {
+            foreach (var handler in button.GetComponents<MonoBehaviour>())
+            {
+                if (down) (handler as IPointerDownHandler)?.OnPointerDown(new PointerEventData());
+                else (handler as IPointerUpHandler)?.OnPointerUp(new PointerEventData());
+            }
+        }
+
+        /// <summary>Holds a direction, a virtual button, a key or a shown pad button for some frames.</summary>
+        public static bool Hold(string name, int frames)
+        {
+            Action<bool> hold;
+            switch (name.ToLowerInvariant())
+            {
+                case "left": hold = on => Input.SetAxis("Horizontal", on ? -1 : 0); break;
+                case "right": hold = on => Input.SetAxis("Horizontal", on ? 1 : 0); break;
+                case "up": hold = on => Input.SetAxis("Vertical", on ? 1 : 0); break;
+                case "down": hold = on => Input.SetAxis("Vertical", on ? -1 : 0); break;
+                case "jump": hold = on => Input.SetButton("Jump", on); break;
+                case "dig": hold = on => Input.SetButton("Fire1", on); break;
+                case "choose": hold = on => Input.SetButton("Choose Level", on); break;
+                case "escape": hold = on => Input.SetKey(KeyCode.Escape, on); break;
+                default:
+                    var button = Button(name);
+                    if (button == null) return false;
+                    hold = on => Press(button, on);
+                    break;
+            }
+            hold(true);
+            Frames(frames);
+            hold(false);
+            Engine.Frame();
+            return true;
+        }
+
+        public static string Show()
+        {
+            var text = new StringBuilder("scene: " + SceneManager.GetActiveScene().name + "\n");
+            foreach (var view in ViewManager.Instance.Views.Where(v => v.gameObject.activeInHierarchy))
+            {
+                var texts = view.GetComponentsInChildren<Text>().Where(t => t.gameObject.activeInHierarchy).Select(t => t.name + "=" + t.text);
+                var buttons = view.GetComponentsInChildren<Button>().Where(b => b.gameObject.activeInHierarchy).Select(b => b.name);
+                text.AppendLine("view " + view.name + ": " + string.Join(", ", texts) + " [" + string.Join(", ", buttons) + "]");
+            }
+            var sceneButtons = UnityEngine.Object.FindObjectsOfType<Button>().Where(b => b.gameObject.activeInHierarchy && b.GetComponentInParent<ViewController>() == null);
+            text.AppendLine("buttons: " + string.Join(", ", sceneButtons.Select(b => b.name)));
+            if (PlayerCharacter.Instance != null && PlayerCharacter.Instance.unit != null) text.AppendLine("miner: " + PlayerCharacter.Instance.unit.position);
+            var counter = ViewManager.Instance.Views.OfType<DiamondsCollectedViewController>().FirstOrDefault();
+            if (counter != null) text.AppendLine("diamonds: " + counter.GetComponentsInChildren<Text>()[0].text);
+            return text.ToString();
+        }
+    }
+
+    public static class Program
+    {
+        public static void Main()
+        {
+            Game.Boot();
+            Game.Frames(10);
+            string line;
+            while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (words.Length == 0) continue;
+                var rest = string.Join(" ", words.Skip(1));
+                var ok = true;
+                switch (words[0].ToLowerInvariant())
+                {
+                    case "hold":
+                        var frames = words.Length > 2 && int.TryParse(words.Last(), out var n) ? n : 1;
+                        ok = Game.Hold(frames > 1 || words.Length > 2 ? string.Join(" ", words.Skip(1).Take(words.Length - 2)) : rest, frames);
+                        break;
+                    case "click": ok = Game.Click(rest); break;
+                    case "wait": Game.Frames(int.TryParse(rest, out var w) ? w : 1); break;
+                    case "show": Console.Write(Game.Show()); break;
+                    case "menu":
+                        var target = UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == words.ElementAtOrDefault(1));
+                        var component = target?.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
+                            .Any(m => (m.GetCustomAttributes(typeof(ContextMenu), false).FirstOrDefault() as ContextMenu)?.menuItem == words.ElementAtOrDefault(2)));
+                        if (component != null) Engine.InvokeContextMenu(component, words[2]);
+                        ok = component != null;
+                        break;
+                    case "quit": Application.Quit(); break;
+                    default: ok = false; break;
+                }
+                if (!ok) Console.WriteLine("? " + line);
+            }
+        }
+    }
+}
