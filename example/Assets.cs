@@ -212,9 +212,9 @@ namespace FunnyMiner.Example
             Language = Level("ChooseLanguage", "Language");
             MainMenu = Level("MainMenu", "Main menu");
             Tutorial = Level("Tutorial", "Tutorial", new Vector2(2, 2));
-            SummerMap = Level("SummerMap", "Summer map", new Vector2(1, 2));
-            WinterMap = Level("WinterMap", "Winter map", new Vector2(1, 2));
-            Summer1 = Level("Summer1", "Summer 1", new Vector2(2, 2));
+            SummerMap = Level("SummerMap", "Summer map");
+            WinterMap = Level("WinterMap", "Winter map");
+            Summer1 = Level("Summer1", "Summer 1", new Vector2(2, 3));
             Summer2 = Level("Summer2", "Summer 2", new Vector2(2, 2), time: 40);
             SummerBoss = Level("SummerBoss", "Summer boss", new Vector2(2, 2), boss: true);
             Winter1 = Level("Winter1", "Winter 1", new Vector2(2, 2));

@@ -47,7 +47,8 @@ namespace FunnyMiner.Example
             "#................................#",
             "#................................#",
             "#...g..X..c...L...s......r......E#",
-            "######V#####AAA###IIII############",
+            "############AAA###IIII############",
+            "######V###########################",
             "##################################",
         };
 
@@ -302,10 +303,13 @@ namespace FunnyMiner.Example
 
         public static void Map(LevelConfig map, params LevelConfig[] levels)
         {
+            // The map's walking row is at y 0 and x 0 lies inside it: the map places the miner at
+            // the saved (0, 0) until a position is saved.
             var controller = Level<ChooseLevelGameController>(map, FlatGrid);
+            ((GameObject)controller.Get("_defaultLevelField")).transform.position = new Vector3(-3, -2, 0);
             var doors = levels.Select((level, i) =>
             {
-                var door = Object.Instantiate(Assets.Door.GetComponent<ChooseLevelDoorUnit>(), new Vector3(5 + 5 * i, 2, 0), Quaternion.identity);
+                var door = Object.Instantiate(Assets.Door.GetComponent<ChooseLevelDoorUnit>(), new Vector3(4 + 4 * i, 0, 0), Quaternion.identity);
                 door.name = "Door " + level.SceneName;
                 door.LevelConfig = level;
                 return door;

@@ -12,6 +12,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal static readonly List<GameObject> Objects = new List<GameObject>();
+        private static readonly List<GameObject> Prefabs = new List<GameObject>();
         internal static readonly List<Object> PendingDestroy = new List<Object>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         private static readonly List<MonoBehaviour> PendingStart = new List<MonoBehaviour>();
@@ -30,7 +31,12 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene, asset, input and time, as a fresh start of the player.</summary>
         public static void Reset()
         {
-            Objects.Clear(); PendingDestroy.Clear(); Coroutines.Clear(); PendingStart.Clear(); Scenes.Clear();
+            foreach (var go in Objects.Concat(Prefabs))
+            {
+                go._destroyed = true;
+                go._components.ForEach(c => c._destroyed = true);
+            }
+            Objects.Clear(); Prefabs.Clear(); PendingDestroy.Clear(); Coroutines.Clear(); PendingStart.Clear(); Scenes.Clear();
             Errors.Clear(); Physics2D.Reset(); Resources.Assets.Clear(); Input.Reset(); Time.Reset(); Debug.Lines.Clear();
             Random.Source = new System.Random(1);
             PendingScene = null; ActiveScene = ""; FrameCount = 0; _fixedAccumulator = 0; Application.QuitRequested = false;
@@ -45,6 +51,7 @@ namespace UnityEngine
         {
             go._prefab = true;
             Objects.Remove(go);
+            Prefabs.Add(go);
             return go;
         }
 
@@ -349,7 +356,7 @@ namespace UnityEngine
             if (t.IsArray) return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
             if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
-            return t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false);
+            return t.IsValueType || t.IsDefined(typeof(SerializableAttribute), false) || t.BaseType != null && IsSerializable(t.BaseType);
         }
 
         public static void CopyFields(object from, object to, Dictionary<object, object> map)
