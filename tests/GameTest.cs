@@ -68,7 +68,11 @@ namespace FunnyMiner.Tests
             level.DiggerSpawnPoint = new Vector2(x, y);
             level.AvailableTime = time;
             level.ChooseLevelMapConfig = Assets.SummerMap;
-            Engine.RegisterScene("Custom", () => setup?.Invoke(Scenes.Level<T>(level, grid)));
+            Engine.RegisterScene("Custom", () =>
+            {
+                var controller = Scenes.Level<T>(level, grid);
+                setup?.Invoke(controller);
+            });
             return level;
         }
 
