@@ -74,7 +74,7 @@ namespace FunnyMiner.Example
                 var layers = new List<Renderer> { Editor.Make("Far", go.transform).Add<MeshRenderer>(), Editor.Make("Near", go.transform).Add<MeshRenderer>() };
                 go.Add<BackgroundBehaviour>().Set("_backgrounds", layers).Set("_backgroundSpeedList", new List<float> { 0.01f, 0.02f });
                 go.Add<ObjectBackgroundBehaviour>().Set("_backgrounds", new List<GameObject> { Editor.Make("Mountain", go.transform) });
-                go.Add<ParallaxScroll>().Set("background", layers[0]).Set("foreground", layers[1]);
+                go.Add<ParallaxScroll>().Set("background", Editor.Make("Clouds", go.transform).Add<MeshRenderer>()).Set("foreground", Editor.Make("Fog", go.transform).Add<MeshRenderer>());
             });
             Door = Editor.Prefab("Door", go =>
             {

@@ -144,8 +144,14 @@ namespace UnityEngine
 
         private static bool Ignores(Collider2D a, Collider2D b) => Ignored.Contains((a, b));
 
-        /// <summary>Gravity moves dynamic bodies; solid colliders of other objects stop them; then the contact messages go out.</summary>
+        /// <summary>In four substeps, so a fast body meets a thin trigger before it lands: gravity moves dynamic bodies,
+        /// solid colliders of other objects stop them, then the contact messages go out.</summary>
         internal static void Step(float dt)
+        {
+            for (var i = 0; i < 4; i++) Substep(dt / 4);
+        }
+
+        private static void Substep(float dt)
         {
             foreach (var body in Live.Select(c => c.attachedRigidbody).Where(b => b != null).Distinct().ToList())
             {
