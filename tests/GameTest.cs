@@ -22,6 +22,7 @@ namespace FunnyMiner.Tests
         protected GameTest()
         {
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", _folder);
+            Engine.Errors.Clear();
         }
 
         /// <summary>A script error that the engine logged and went past fails the test too.</summary>

@@ -201,8 +201,8 @@ namespace UnityEngine
                     now.Add(key);
                 }
             }
-            foreach (var (a, b) in now) Notify(a, b, _contacts.Contains((a, b)) ? "Stay" : "Enter");
             foreach (var (a, b) in _contacts.Where(p => !now.Contains(p)).ToList()) Notify(a, b, "Exit");
+            foreach (var (a, b) in now) Notify(a, b, _contacts.Contains((a, b)) ? "Stay" : "Enter");
             _contacts = now;
         }
 
