@@ -61,20 +61,16 @@ namespace FunnyMiner.Tests
         public void PlayALevel_ContinueStartsTheEpisodesNextLevelAndTheLastOneItsMap()
         {
             Boot(Passed);
-            Go(Assets.Summer1);
-            PlayerVariablesController.Instance.UpdateLevelDiamondsCount(1);
-            Miner.position = Find<CaveBehaviour>().position;
-            Game.Frames(3);
-            Game.Click("Continue");
-            Game.Frames(40);
-            Assert.Equal("Summer2", Scene);
-            Go(Assets.Winter1);
-            PlayerVariablesController.Instance.UpdateLevelDiamondsCount(1);
-            Miner.position = Find<CaveBehaviour>().position;
-            Game.Frames(3);
-            Game.Click("Continue");
-            Game.Frames(40);
-            Assert.Equal("WinterMap", Scene);
+            foreach (var (level, next) in new[] { (Assets.Summer1, "Summer2"), (Assets.Winter1, "WinterMap") })
+            {
+                Go(level);
+                PlayerVariablesController.Instance.UpdateLevelDiamondsCount(1);
+                Miner.position = Find<CaveBehaviour>().position;
+                Game.Frames(3);
+                Game.Click("Continue");
+                Game.Frames(40);
+                Assert.Equal(next, Scene);
+            }
         }
 
         [Fact]
