@@ -60,7 +60,7 @@ namespace FunnyMiner
                     ? levelEpisode
                     : GameConfig.Instance.Episodes[GameProgress.Data.CurrentEpisode];
                 // Scenes that need only the music get no pad.
-                game.Init(game is EmptyGameController || hud == null ? null : hud.ShowPad(), episode);
+                game.Init(game is EmptyGameController ? null : hud.ShowPad(), episode);
             }
             if (hud != null)
             {

@@ -122,9 +122,6 @@ namespace UnityEngine
         public const float PI = (float)Math.PI;
         public const float Deg2Rad = PI / 180f;
         public static float Abs(float v) => Math.Abs(v);
-        public static float Min(float a, float b) => Math.Min(a, b);
-        public static float Max(float a, float b) => Math.Max(a, b);
-        public static float Sqrt(float v) => (float)Math.Sqrt(v);
         public static float Clamp01(float v) => Clamp(v, 0, 1);
         /// <summary>Unlike Math.Clamp, a minimum above the maximum does not throw: the minimum wins.</summary>
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;

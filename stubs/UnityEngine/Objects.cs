@@ -185,7 +185,6 @@ namespace UnityEngine
 
         public Transform parent { get => _parent; set => SetParent(value); }
         public Transform root => _parent == null ? this : _parent.root;
-        public int childCount => _children.Count;
         public Transform GetChild(int i) => _children[i];
         public IEnumerator GetEnumerator() => _children.ToList().GetEnumerator();
         internal IEnumerable<Transform> Walk() => new[] { this }.Concat(_children.ToList().SelectMany(c => c.Walk()));

@@ -51,7 +51,6 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
     }
@@ -60,7 +59,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
-        public float fraction { get; internal set; }
         public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -81,10 +79,10 @@ namespace UnityEngine
 
         private static IEnumerable<Collider2D> Live => Colliders.Where(c => c.Live).ToList();
 
-        public static void IgnoreCollision(Collider2D a, Collider2D b, bool ignore = true)
+        public static void IgnoreCollision(Collider2D a, Collider2D b)
         {
-            if (ignore) { Ignored.Add((a, b)); Ignored.Add((b, a)); }
-            else { Ignored.Remove((a, b)); Ignored.Remove((b, a)); }
+            Ignored.Add((a, b));
+            Ignored.Add((b, a));
         }
 
         /// <summary>The nearest collider on the mask that the segment crosses; a start inside a collider hits it.</summary>
@@ -97,7 +95,7 @@ namespace UnityEngine
                 if (Segment(c.bounds, start, end, out var t) && t < bestT)
                 {
                     bestT = t;
-                    best = new RaycastHit2D { collider = c, fraction = t, point = (Vector2)(start + (end - start) * t) };
+                    best = new RaycastHit2D { collider = c, point = (Vector2)(start + (end - start) * t) };
                 }
             }
             return best;
@@ -217,7 +215,7 @@ namespace UnityEngine
         {
             if (self._destroyed || !self.gameObject.activeInHierarchy) return;
             var message = (trigger ? "OnTrigger" : "OnCollision") + phase + "2D";
-            object argument = trigger ? other : new Collision2D { collider = other, otherCollider = self };
+            object argument = trigger ? other : new Collision2D { collider = other };
             var targets = new List<GameObject> { self.gameObject };
             var body = self.attachedRigidbody;
             if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);
@@ -258,7 +256,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Transform transform { get; internal set; }
     }
 
@@ -293,7 +290,7 @@ namespace UnityEngine
                 if (hit && tMin < best)
                 {
                     best = tMin;
-                    hitInfo = new RaycastHit { point = origin + direction * tMin, distance = tMin, transform = box.transform };
+                    hitInfo = new RaycastHit { point = origin + direction * tMin, transform = box.transform };
                 }
             }
             return best < float.MaxValue;

@@ -52,7 +52,6 @@ namespace UnityEngine
     {
         [SerializeField] private Color _color = Color.white;
         public void SetColor(Color color) => _color = color;
-        public Color GetColor() => _color;
     }
 
     public class TextMesh : Component
@@ -81,11 +80,8 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float pitch = 1;
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = clip != null;
             Debug.Log("Music: " + (clip != null ? clip.name : "none"));
         }
 

@@ -103,7 +103,6 @@ namespace UnityEngine
         public struct Scene
         {
             public string name { get; internal set; }
-            public int buildIndex { get; internal set; }
         }
 
         public static class SceneManager
@@ -127,7 +126,7 @@ namespace UnityEngine
                 Loading.Clear();
             }
 
-            public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene, buildIndex = Engine.SceneIndex(Engine.ActiveScene) };
+            public static Scene GetActiveScene() => new Scene { name = Engine.ActiveScene };
         }
     }
 
