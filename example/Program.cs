@@ -55,11 +55,11 @@ namespace FunnyMiner.Example
             }
         }
 
-        /// <summary>Holds a direction, a virtual button, a key or a shown pad button for some frames.</summary>
+        /// <summary>Holds a direction, a virtual button or a key (lower-case words) or a shown pad button (its name) for some frames.</summary>
         public static bool Hold(string name, int frames)
         {
             Action<bool> hold;
-            switch (name.ToLowerInvariant())
+            switch (name)
             {
                 case "left": hold = on => Input.SetAxis("Horizontal", on ? -1 : 0); break;
                 case "right": hold = on => Input.SetAxis("Horizontal", on ? 1 : 0); break;
