@@ -69,22 +69,13 @@ namespace FunnyMiner.Example
             "##################################",
         };
 
-        public static readonly string[] Winter1Grid =
+        /// <summary>The flat room with ice, a snowflake and potions on its floor.</summary>
+        public static string[] Winter1Grid => FlatGrid.Take(10).Concat(new[]
         {
-            "########################",
-            "#......................#",
-            "#......................#",
-            "#......................#",
-            "#......................#",
-            "#......................#",
-            "#......................#",
-            "#......................#",
-            "#......................#",
-            "#......................#",
             "#...g..*...r..f.i...E..#",
             "####IIII################",
             "########################",
-        };
+        }).ToArray();
 
         public static readonly string[] BossGrid =
         {
