@@ -40,17 +40,21 @@ namespace FunnyMiner.Tests
             Game.Frames(640);
             Assert.Equal("0", Time(view));
             Assert.NotNull(View<TimePassedMenuViewController>());
-            Game.Click("Restart");
+            Game.Click("Exit");
             Game.Frames(40);
-            Assert.Equal("Custom", Scene);
-            Assert.Equal("12", Time(View<TimeLeftViewController>()));
+            Assert.Equal("SummerMap", Scene);
         }
 
         [Fact]
-        public void TimeBasedLevel_NoTimePassedMenuOverTheDeathMenuNorAfterTheFinish()
+        public void TimeBasedLevel_RestartsAndShowsNoTimePassedMenuOverTheDeathMenuNorAfterTheFinish()
         {
             Boot(Passed);
             Go(Custom<TimeBasedGameController>(Hall, time: 3));
+            Game.Frames(250);
+            Game.Click("Restart");
+            Game.Frames(40);
+            Assert.Equal("3", Time(View<TimeLeftViewController>()));
+            Assert.Null(View<TimePassedMenuViewController>());
             Miner.Death(null);
             Game.Frames(300);
             Assert.NotNull(View<DeathMenuViewController>());
