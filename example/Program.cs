@@ -116,18 +116,16 @@ namespace FunnyMiner.Example
                 switch (words[0].ToLowerInvariant())
                 {
                     case "hold":
-                        var frames = words.Length > 2 && int.TryParse(words.Last(), out var n) ? n : 1;
-                        ok = Game.Hold(frames > 1 || words.Length > 2 ? string.Join(" ", words.Skip(1).Take(words.Length - 2)) : rest, frames);
+                        ok = words.Length > 2 && int.TryParse(words.Last(), out var n)
+                            ? Game.Hold(string.Join(" ", words.Skip(1).Take(words.Length - 2)), n)
+                            : Game.Hold(rest, 1);
                         break;
                     case "click": ok = Game.Click(rest); break;
                     case "wait": Game.Frames(int.TryParse(rest, out var w) ? w : 1); break;
                     case "show": Console.Write(Game.Show()); break;
                     case "menu":
                         var target = UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == words.ElementAtOrDefault(1));
-                        var component = target?.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-                            .Any(m => (m.GetCustomAttributes(typeof(ContextMenu), false).FirstOrDefault() as ContextMenu)?.menuItem == words.ElementAtOrDefault(2)));
-                        if (component != null) Engine.InvokeContextMenu(component, words[2]);
-                        ok = component != null;
+                        ok = words.Length == 3 && target != null && target.GetComponents<MonoBehaviour>().Any(c => Engine.InvokeContextMenu(c, words[2]));
                         break;
                     case "quit": Application.Quit(); break;
                     default: ok = false; break;

@@ -65,12 +65,13 @@ namespace UnityEngine
             foreach (var go in Objects.Where(g => !before.Contains(g)).ToList()) Activate(go);
         }
 
-        /// <summary>Runs a component's [ContextMenu] item as the editor would.</summary>
-        public static void InvokeContextMenu(Component target, string item)
+        /// <summary>Runs a component's [ContextMenu] item as the editor would; false when it has no such item.</summary>
+        public static bool InvokeContextMenu(Component target, string item)
         {
             var method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .First(m => m.GetCustomAttribute<ContextMenu>()?.menuItem == item);
-            method.Invoke(target, null);
+                .FirstOrDefault(m => m.GetCustomAttribute<ContextMenu>()?.menuItem == item);
+            method?.Invoke(target, null);
+            return method != null;
         }
 
         internal static IEnumerable<GameObject> LiveObjects() => Objects.Where(g => !g._destroyed && !g.IsPrefab && g.activeInHierarchy).ToList();
