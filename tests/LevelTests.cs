@@ -24,6 +24,11 @@ namespace FunnyMiner.Tests
             var level = Custom<GameController>(Room, 1, 2);
             Go(level);
             Assert.Equal("0", Text(View<DiamondsCollectedViewController>(), "Diamonds"));
+            Game.Hold("left", 10);
+            Game.Hold("dig", 3);
+            for (var i = 0; i < 3; i++) Game.Hold("left", 3);
+            Game.Hold("left", 30);
+            Assert.True(MinerAt.x > 0.8f);
             Game.Hold("Right", 70);
             Assert.Equal("1", Text(View<DiamondsCollectedViewController>(), "Diamonds"));
             Assert.Equal(4.1f, MinerAt.x, 0.01f);

@@ -140,6 +140,10 @@ namespace UnityEngine
         private static bool Overlap(Bounds a, Bounds b, float margin) =>
             a.min.x < b.max.x + margin && b.min.x < a.max.x + margin && a.min.y < b.max.y + margin && b.min.y < a.max.y + margin;
 
+        /// <summary>How far a reaches into b along the axis it would leave by most easily.</summary>
+        private static float Depth(Bounds a, Bounds b) =>
+            Math.Min(Math.Min(a.max.x, b.max.x) - Math.Max(a.min.x, b.min.x), Math.Min(a.max.y, b.max.y) - Math.Max(a.min.y, b.min.y));
+
         private static bool Ignores(Collider2D a, Collider2D b) => Ignored.Contains((a, b));
 
         /// <summary>In four substeps, so a fast body meets a thin trigger before it lands: gravity moves dynamic bodies,
@@ -171,9 +175,10 @@ namespace UnityEngine
                 foreach (var s in solids.Where(s => !Ignores(c, s)))
                 {
                     var other = s.bounds;
-                    if (Overlap(from, other, -Skin)) continue;
                     var to = new Bounds(from.center + delta, from.size);
                     if (!Overlap(to, other, -Skin)) continue;
+                    // A solid that moved into the body lets it move out, not deeper in.
+                    if (Overlap(from, other, -Skin) && Depth(to, other) <= Depth(from, other)) continue;
                     blocked = true;
                     if (delta.x > 0) delta.x = Math.Max(0, other.min.x - from.max.x);
                     if (delta.x < 0) delta.x = Math.Min(0, other.max.x - from.min.x);
