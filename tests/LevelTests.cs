@@ -116,9 +116,17 @@ namespace FunnyMiner.Tests
             Assert.NotNull(View<PadViewController>());
             Game.Hold("escape", 1);
             Game.Click("Restart");
-            Game.Frames(40);
+            Game.Frames(20);
             Assert.Equal(1, Time.timeScale);
             Assert.Null(View<PauseMenuViewController>());
+            Game.Hold("escape", 1);
+            Game.Click("Resume");
+            Game.Frames(60);
+            Assert.Null(View<LoadingScreenViewController>());
+            Game.Hold("escape", 1);
+            Game.Click("Exit");
+            Game.Frames(40);
+            Assert.Equal("SummerMap", Scene);
         }
 
         [Fact]

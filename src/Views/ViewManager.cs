@@ -3,8 +3,8 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// Shows views on the scene's canvas. A full-screen view hides the views under it until it is
-/// removed.
+/// Shows views on the scene's canvas. A full-screen view hides the views under it, but the
+/// loading screen, until it is removed.
 /// </summary>
 public class ViewManager
 {
@@ -27,7 +27,8 @@ public class ViewManager
         _views.RemoveAll(x => x == null);
         if (fullScreen)
         {
-            _views.ForEach(x => x.gameObject.SetActive(false));
+            // The loading screen stays up, so that its fade completes and raises its callback.
+            _views.Where(x => !(x is LoadingScreenViewController)).ToList().ForEach(x => x.gameObject.SetActive(false));
         }
         view.goTransform.SetParent(_canvas.transform, false);
         view.gameObject.SetActive(true);
