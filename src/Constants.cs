@@ -37,18 +37,21 @@ public static class Constants
         /// </summary>
         public static readonly Vector3 RaycastStartingPointError = new Vector3(0, -0.05f, 0);
         /// <summary>
-        /// From 0.55 past a block's centre a cast this long ends at 0.95, inside the neighbour.
+        /// From 0.55 past a block's centre a cast this long ends at 0.6, inside the neighbour; so a
+        /// falling block stops within one falling step (0.1) of the block below.
         /// </summary>
-        public const float CheckForNeighbourBlockDistance = 0.4f;
+        public const float CheckForNeighbourBlockDistance = 0.05f;
         /// <summary>
         /// Moves the cast of a vertical platform into the next cell, so it never meets the platform itself.
         /// </summary>
         public static readonly Vector3 MovingPlatformStartingPointErrorUpDown = new Vector3(0, -0.5f, 0);
         public static readonly Vector3 MovingPlatformStartingPointErrorLeftRight = new Vector3(-0.05f, 0, 0);
         /// <summary>
-        /// Given for the left side; the lava turns it toward each direction it spreads in.
+        /// Given for the left side; the lava turns it toward each direction it spreads in. A quarter
+        /// unit into the neighbour cell, so a block shaking there by up to 0.08 (View.Vibration) is
+        /// still found.
         /// </summary>
-        public static readonly Vector3 LavaRaycastStartingPointError = new Vector3(-0.05f, 0, 0);
+        public static readonly Vector3 LavaRaycastStartingPointError = new Vector3(-0.25f, 0, 0);
         public const float LavaSpawnTime = 3f;
         public const float MaximumAutoFallTime = 1f;
         public const float AutoDestroyBlockTime = 1f;

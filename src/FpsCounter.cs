@@ -40,11 +40,13 @@ public class FpsCounter : MonoBehaviour {
       _stopwatch.Reset();
       _stopwatch.Start();
 
-      _totalTime = _totalTicks / (float)TimeSpan.TicksPerMillisecond;
-      _renderTime = (_totalTicks - _renderStartTicks) / (float)TimeSpan.TicksPerMillisecond;
+      // A stopwatch tick is 1 / Stopwatch.Frequency seconds.
+      var ticksPerMillisecond = Stopwatch.Frequency / 1000f;
+      _totalTime = _totalTicks / ticksPerMillisecond;
+      _renderTime = (_totalTicks - _renderStartTicks) / ticksPerMillisecond;
       // Update phase is helper Update to LateUpdate; everything before the helper counts as other.
-      _updateTime = (_renderStartTicks - _updateStartTicks) / (float)TimeSpan.TicksPerMillisecond;
-      _otherTime = _updateStartTicks / (float)TimeSpan.TicksPerMillisecond;
+      _updateTime = (_renderStartTicks - _updateStartTicks) / ticksPerMillisecond;
+      _otherTime = _updateStartTicks / ticksPerMillisecond;
     }
   }
 

@@ -197,7 +197,7 @@ public class PlayerCharacter : Character
     
     private void OnChooseLevelInteractionHandler(ChooseLevelDoorUnit doorUnit,bool value)
     {
-        _selectedDoorUnit = doorUnit;
+        _selectedDoorUnit = value ? doorUnit : null;
         _padVc.SetChooseLevelButtonActive(value);
     }
     

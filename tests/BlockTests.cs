@@ -16,7 +16,7 @@ namespace FunnyMiner.Tests
             Go(Custom<GameController>(new[] { "##########", "#....S...#", "#........#", "#........#", "##########" }, 2, 1));
             var stone = Find<StoneUnit>();
             Game.Frames(130);
-            Assert.Equal(1.4f, stone.position.y, 0.01f);
+            Assert.InRange(stone.position.y, 1f, 1.101f);
             Assert.Equal("Earth", BlockAt(5, 0).GetComponentsInChildren<SpriteRenderer>()[0].sprite.name);
             Assert.Equal("Earth_up", BlockAt(6, 0).GetComponentsInChildren<SpriteRenderer>()[0].sprite.name);
             Game.Hold("right", 60);
@@ -54,6 +54,10 @@ namespace FunnyMiner.Tests
             Assert.NotNull(BlockAt(4, 1).GetComponent<LavaUnit>());
             Game.Frames(200);
             Assert.Equal(3, Count<LavaUnit>());
+            Go(Custom<GameController>(new[] { "#####", "#...#", "#VSV#", "#####" }, 2, 2));
+            Game.Hold("down", 5);
+            Game.Hold("dig", 64 * 45);
+            Assert.Equal(2, Count<LavaUnit>());
             Go(Custom<GameController>(new[] { "########", "#.....T#", "#......#", "#......#", "#..T...#", "########" }, 1, 1));
             Game.Hold("right", 60);
             Assert.True(Miner.gameObject.activeSelf);

@@ -107,6 +107,11 @@ namespace FunnyMiner.Tests
             Assert.Null(View<DeathMenuViewController>());
             Game.Frames(64 * 6);
             Assert.NotNull(View<DeathMenuViewController>());
+            Game.Click("Exit");
+            Game.Frames(40);
+            Go(Custom<GameController>(new[] { "######", "#....#", "######" }, 1, 1));
+            PlayerVariablesController.Instance.UpdateLevelDiamondsCount(3);
+            Assert.Equal("3", Text(View<DiamondsCollectedViewController>(), "Diamonds"));
         }
 
         [Fact]

@@ -71,6 +71,8 @@ namespace FunnyMiner.Tests
             Assert.Null(Game.Button("Door 3"));
             Game.Frames(60);
             Assert.True(Camera.main.transform.position.x > 5);
+            Game.Hold("choose", 1);
+            Assert.Null(View<ChooseLevelViewController>());
         }
 
         [Fact]

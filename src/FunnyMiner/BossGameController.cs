@@ -49,6 +49,12 @@ namespace FunnyMiner
             PlayerVariablesController.Instance.OnLevelDiamondsCountUpdate += OnLevelDiamondsCountUpdateEventHandler;
         }
 
+        internal override void Cleanup()
+        {
+            base.Cleanup();
+            PlayerVariablesController.Instance.OnLevelDiamondsCountUpdate -= OnLevelDiamondsCountUpdateEventHandler;
+        }
+
         #endregion
 
 
