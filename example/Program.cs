@@ -2,8 +2,10 @@
 // would hold, runs the frame loop, and stands in for the keyboard and the clicks. Commands come
 // from standard input; README.md lists them.
 using System;
+using System.Diagnostics;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -26,9 +28,24 @@ namespace FunnyMiner.Example
             Engine.Frame();
         }
 
+        /// <summary>Set by the program: each frame then takes 1/64 s of real time, as the engine's frames do.</summary>
+        public static bool RealTime;
+        private static readonly Stopwatch Clock = Stopwatch.StartNew();
+        private static readonly TimeSpan FrameTime = TimeSpan.FromSeconds(1 / 64.0);
+        private static TimeSpan _frameEnd;
+
+        /// <summary>One frame; in real time it ends a frame's time after the last one did, or after now when the program has waited for a command.</summary>
+        private static void Frame()
+        {
+            var now = Clock.Elapsed;
+            _frameEnd = (now - _frameEnd < FrameTime ? _frameEnd : now) + FrameTime;
+            Engine.Frame();
+            if (RealTime) SpinWait.SpinUntil(() => Clock.Elapsed >= _frameEnd);
+        }
+
         public static void Frames(int count)
         {
-            for (var i = 0; i < count && !Application.QuitRequested; i++) Engine.Frame();
+            for (var i = 0; i < count && !Application.QuitRequested; i++) Frame();
         }
 
         public static Button Button(string name) =>
@@ -42,7 +59,7 @@ namespace FunnyMiner.Example
             Press(button, true);
             Press(button, false);
             button.onClick.Invoke();
-            Engine.Frame();
+            Frame();
             return true;
         }
 
@@ -78,7 +95,7 @@ namespace FunnyMiner.Example
             hold(true);
             Frames(frames);
             hold(false);
-            Engine.Frame();
+            Frame();
             return true;
         }
 
@@ -104,6 +121,7 @@ namespace FunnyMiner.Example
     {
         public static void Main()
         {
+            Game.RealTime = true;
             Game.Boot();
             Game.Frames(10);
             string line;

@@ -43,7 +43,7 @@ namespace FunnyMiner.Example
             "#.........T......................#",
             "#................................#",
             "#................................#",
-            "#.....................S..........#",
+            "#...........................S....#",
             "#................................#",
             "#................................#",
             "#...g..X..c...L...s......r......E#",
@@ -72,7 +72,7 @@ namespace FunnyMiner.Example
         /// <summary>The flat room with ice, a snowflake and potions on its floor.</summary>
         public static string[] Winter1Grid => FlatGrid.Take(10).Concat(new[]
         {
-            "#...g..*...r..f.i...E..#",
+            "#...g.....*r..f.i...E..#",
             "####IIII################",
             "########################",
         }).ToArray();
@@ -111,17 +111,10 @@ namespace FunnyMiner.Example
             "########################",
         };
 
-        /// <summary>The first scene: the start, kept across scenes with the main camera and the pool under it.</summary>
+        /// <summary>The first scene: the start and the frame-time overlay, which keep themselves across scenes.</summary>
         public static void Boot()
         {
-            var game = Editor.Make("Game");
-            game.Add<GameManager>().Set("_firstLevelConfig", Assets.Language);
-            var camera = Editor.Make("Main Camera", game.transform);
-            camera.tag = "MainCamera";
-            camera.transform.position = new Vector3(0, 0, -10);
-            camera.Add<Camera>();
-            camera.Add<CameraController>().Set("_cameraSpeed", 1f).Set("_offset", Vector3.zero);
-            Editor.Make("SceneResources", game.transform).Add<SceneResources>();
+            Editor.Make("Game").Add<GameManager>().Set("_firstLevelConfig", Assets.Language);
             Editor.Make("FpsCounter").Add<FpsCounter>();
         }
 
@@ -249,9 +242,15 @@ namespace FunnyMiner.Example
             return group.Add<MovingToggleGroupCube>().Set("_direction", Vector3.right).Set("_partsList", new List<Transform>()).Set("_movementSpeed", 1f);
         }
 
-        /// <summary>A level scene: its HUD, controller, field, cave gates, music and height map.</summary>
+        /// <summary>A level scene: its camera at the spawn point, pool, HUD, controller, field, cave gates, music and height map.</summary>
         public static T Level<T>(LevelConfig config, string[] grid) where T : GameController
         {
+            var camera = Editor.Make("Main Camera");
+            camera.tag = "MainCamera";
+            camera.transform.position = new Vector3(config.DiggerSpawnPoint.x, config.DiggerSpawnPoint.y, -10);
+            camera.Add<Camera>();
+            camera.Add<CameraController>().Set("_cameraSpeed", 1f).Set("_offset", Vector3.zero);
+            Editor.Make("SceneResources").Add<SceneResources>();
             Editor.Make("HUD").Add<HUDController>();
             var field = BuildField(grid);
             var music = Editor.Make("Music").Add<PlaySoundtrack>().Set("_soundtrack", Assets.Clip(config.SceneName + "_theme"));

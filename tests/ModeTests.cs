@@ -76,8 +76,13 @@ namespace FunnyMiner.Tests
         [Fact]
         public void BossChase_ThePacerDragsTheCameraAddsFieldsAndKeepsTwo()
         {
-            Boot(Passed);
-            Go(Assets.SummerBoss);
+            Boot(Passed + ",\"PassedLevelsList\":{\"_keys\":[\"Summer1\",\"Summer2\"],\"_values\":[1,1]}");
+            Go(Assets.SummerMap);
+            Game.Hold("right", 250);
+            Game.Click("ChooseLevel");
+            Game.Click("Play");
+            Game.Frames(40);
+            Assert.Equal("SummerBoss", Scene);
             var pacer = Find<AutoMovingObject>();
             var start = pacer.transform.position.x;
             Miner._rigidbody.gravityScale = 0;
