@@ -26,7 +26,6 @@ namespace FunnyMiner.Tests
             Assert.Equal("0", Text(View<DiamondsCollectedViewController>(), "Diamonds"));
             Game.Hold("left", 10);
             Game.Hold("dig", 3);
-            for (var i = 0; i < 3; i++) Game.Hold("left", 3);
             Game.Hold("left", 30);
             Assert.True(MinerAt.x > 0.8f);
             Game.Hold("Right", 70);
