@@ -152,6 +152,7 @@ namespace FunnyMiner.Example
             Block<CubeUnit>('H', "TickBlockA", tickHide: true);
             Block<CubeUnit>('h', "TickBlockB", tickHide: true);
             Block<StoneUnit>('S', "Stone", setup: (go, u) => u.Set("_autoFall", AutoFallType.FallWhenVisible));
+            Block<StoneUnit>('B', "Bedrock");
             Block<IcyUnit>('I', "Ice");
             Block<LadderUnit>('L', "Ladder", layer: Ladder);
             Block<LavaUnit>('V', "Lava", solid: false);

@@ -10,7 +10,7 @@ namespace FunnyMiner.Tests
         private static string Message => Text(View<BeardyMessageViewController>(), "Message");
 
         [Fact]
-        public void Tutorial_StepsInOrderUnlockThePadAndSavePassingAfterTheLast()
+        public void Tutorial_StepsInOrderUnlockThePadAndSavePassingAfterTheLastAndTheRoomsFrameHoldsTheMiner()
         {
             Boot();
             Go(Assets.Tutorial);
@@ -31,6 +31,15 @@ namespace FunnyMiner.Tests
             Game.Click("Ok");
             Assert.NotNull(Game.Button("Dig"));
             Assert.Contains("\"TutorialPassed\":true", Saved(SavePath));
+            Game.Hold("left", 6);
+            Game.Hold("down", 1);
+            for (var hit = 0; hit < 4; hit++)
+            {
+                Game.Hold("dig", 42);
+                Game.Frames(40);
+            }
+            Assert.Equal(0.95f, MinerAt.y, 0.01f);
+            Assert.Equal("STONE_CUBE_TUTORIAL", Message);
         }
 
         [Fact]
