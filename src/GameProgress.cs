@@ -21,14 +21,12 @@ public class GameProgressData {
   public int OverallDiamondsCount = 0;
   public Vector2[] CaveEnterPosition;
 
-  /// <summary>
-  /// Smithy visits are not copied, so that flag is always false after this conversion.
-  /// </summary>
   public static GameProgressData FromObscuredData(ObscuredGameProgressData obscured) {
     return new GameProgressData() {
       ReEnteredLevelAlready = obscured.ReEnteredLevelAlready,
       ChosenLevelAlready = obscured.ChosenLevelAlready,
       WinterVisitedAlready = obscured.WinterVisitedAlready,
+      SmithyVisitedAlready = obscured.SmithyVisitedAlready,
       HitStoneAlready = obscured.HitStoneAlready,
       TutorialPassed = obscured.TutorialPassed,
       CaveNumber = obscured.CaveNumber,
@@ -40,20 +38,19 @@ public class GameProgressData {
     };
   }
 
-  /// <summary>
-  /// The overall gem count and smithy flag are not carried into the obscured form.
-  /// </summary>
   public ObscuredGameProgressData ToObscuredData() {
     return new ObscuredGameProgressData() {
       ReEnteredLevelAlready = ReEnteredLevelAlready,
       ChosenLevelAlready = ChosenLevelAlready,
       WinterVisitedAlready = WinterVisitedAlready,
+      SmithyVisitedAlready = SmithyVisitedAlready,
       HitStoneAlready = HitStoneAlready,
       TutorialPassed = TutorialPassed,
       CaveNumber = CaveNumber,
       PageNumber = PageNumber,
       CurrentEpisode = CurrentEpisode,
       CompletedLevelsList = PassedLevelsList,
+      OverallDiamondsCount = OverallDiamondsCount,
       CaveEnterPosition = CaveEnterPosition
     };
   }
@@ -63,6 +60,7 @@ public class ObscuredGameProgressData {
   public ObscuredBool ReEnteredLevelAlready;
   public ObscuredBool ChosenLevelAlready;
   public ObscuredBool WinterVisitedAlready;
+  public ObscuredBool SmithyVisitedAlready;
   public ObscuredBool HitStoneAlready;
   public ObscuredBool TutorialPassed;
   public ObscuredInt CaveNumber;

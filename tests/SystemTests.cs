@@ -27,7 +27,7 @@ namespace FunnyMiner.Tests
         [Fact]
         public void Progress_IsSavedInPlainFormAndLoadsBackWithTheOverallSum()
         {
-            Boot(Passed);
+            Boot(Passed + ",\"SmithyVisitedAlready\":true,\"OverallDiamondsCount\":5");
             GameProgress.Data.CurrentEpisode = 1;
             GameProgress.Data.WinterVisitedAlready = true;
             GameProgress.Data.CaveEnterPosition = new[] { new Vector2(1, 2), new Vector2(3, 4) };
@@ -36,6 +36,8 @@ namespace FunnyMiner.Tests
             GameProgress.SetCollectedDiamonds(Assets.Summer1, 1);
             Assert.Contains("\"WinterVisitedAlready\":true", Saved(SavePath));
             Assert.Contains("\"CurrentEpisode\":1", Saved(SavePath));
+            Assert.Contains("\"SmithyVisitedAlready\":true", Saved(SavePath));
+            Assert.Contains("\"OverallDiamondsCount\":5", Saved(SavePath));
             Game.Boot();
             Game.Frames(5);
             Assert.True(GameProgress.Data.WinterVisitedAlready);
