@@ -53,11 +53,12 @@ public class MainMenuHUDController : HUDController {
   }
   #endregion
 
-  #region If Disable
+  #region If Destroy
   /// <summary>
-  /// This hides the base OnDisable, so the pad and loading screen are not removed here.
+  /// Released when the menu goes away, so the chooser still starts a level after the menu is
+  /// disabled and enabled again; the base OnDisable removes the pad and loading screen.
   /// </summary>
-  private void OnDisable() {
+  private void OnDestroy() {
     if (ChooseEpisodeViewController != null) {
       ChooseEpisodeViewController.OnEpisodeChosenEvent -= StartLevelEventHandler;
     }

@@ -57,6 +57,9 @@ namespace FunnyMiner.Tests
             Game.Click("Episode 2");
             Game.Frames(40);
             Assert.Equal("MainMenu", Scene);
+            var hud = Find<MainMenuHUDController>().gameObject;
+            hud.SetActive(false);
+            hud.SetActive(true);
             Game.Click("Episode 1");
             Game.Frames(40);
             Assert.Equal("SummerMap", Scene);
