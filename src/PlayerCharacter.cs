@@ -198,7 +198,8 @@ public class PlayerCharacter : Character
     private void OnChooseLevelInteractionHandler(ChooseLevelDoorUnit doorUnit,bool value)
     {
         _selectedDoorUnit = value ? doorUnit : null;
-        _padVc.SetChooseLevelButtonActive(value);
+        if (_padVc != null)
+            _padVc.SetChooseLevelButtonActive(value);
     }
     
     
