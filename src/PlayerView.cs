@@ -58,10 +58,9 @@ public class PlayerView : View {
     }
 
     internal void FreezeAnimation(Unit unit, bool active) {
-        // The freeze object is optional; without it, activating is a no-op only through the null
-        // check, and the parenting below still reads it.
+        // The freeze object is optional; without it, freezing shows nothing.
         InstantiatedFreeze?.gameObject.SetActive(active);
-        if (active) {
+        if (active && InstantiatedFreeze != null) {
             InstantiatedFreeze.transform.SetParent(unit.transform);
             InstantiatedFreeze.transform.localPosition = Vector3.zero;
         }
@@ -69,8 +68,8 @@ public class PlayerView : View {
 	
 	internal void SetRendererAlpha(float alpha) {
 		foreach (var spriteRenderer in _spriteRenderers) {
-			// Color takes 0 to 1 components, so 255 is clamped to full white; only alpha varies.
-			spriteRenderer.color = new Color(255, 255, 255, alpha);
+			// Color takes 0 to 1 components: full white, only alpha varies.
+			spriteRenderer.color = new Color(1, 1, 1, alpha);
 		}
 	}
 
