@@ -32,7 +32,7 @@ public class LavaUnit : CubeUnit
         var startingPoint = position +  direction / 2f + errorValue;
         Debug.DrawLine(startingPoint, startingPoint + Constants.Blocks.CheckForNeighbourBlockDistance * direction, Color.yellow);
 
-        var hit = Physics2D.Linecast(startingPoint, startingPoint + Constants.Blocks.CheckForNeighbourBlockDistance * Vector3.down, 1 << Constants.Common.EarthLayerMask.value);
+        var hit = Physics2D.Linecast(startingPoint, startingPoint + Constants.Blocks.CheckForNeighbourBlockDistance * direction, 1 << Constants.Common.EarthLayerMask.value);
         if (!hit)
         {
             // Each spawn is a full copy of this lava object, placed one unit away under the same
