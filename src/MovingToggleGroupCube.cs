@@ -100,9 +100,9 @@ public class MovingToggleGroupCube : StoneUnit
                            movementDirection / 2;
 
             Debug.DrawLine(result2[indexMin].transform.position, from, Color.red);
-            // This cast always points up, whatever the movement direction.
+            // The cast points the way the platform moves, away from its end part.
             RaycastHit2D raycast = Physics2D.Linecast(from,
-                from + Constants.Blocks.CheckForNeighbourBlockDistance * Vector3.up,
+                from + Constants.Blocks.CheckForNeighbourBlockDistance * movementDirection,
                 1 << Constants.Common.EarthLayerMask.value);
 
             if (raycast)
