@@ -23,10 +23,10 @@ public class SceneLoader : MonoBehaviour
 
     internal System.Action callback;
 
-    void Start()
+    void Awake()
     {
         // Keeps the lazily created loader alive across scene loads so it still sees the load
-        // finish.
+        // finish, even when the load is asked for in the frame the loader is created.
         DontDestroyOnLoad(gameObject);
     }
 
