@@ -133,13 +133,15 @@ namespace FunnyMiner
 
         private IEnumerator Co_CameraShake()
         {
+            // One generator for all draws, so duration and magnitude vary apart.
+            var random = new System.Random();
             while (true)
             {
                 // Waits a random time between 0 and the maximum interval before each shake.
-                float timeUntilShake = RandomExtensions.GetRandomFloat(new System.Random(), 0, Constants.Common.Camera.CameraShakeMaximumInterval);
+                float timeUntilShake = RandomExtensions.GetRandomFloat(random, 0, Constants.Common.Camera.CameraShakeMaximumInterval);
                 yield return new WaitForSeconds(timeUntilShake);
             
-                CameraController.Instance.ShakeCamera(RandomExtensions.GetRandomFloat(new System.Random(), 0, Constants.Common.Camera.CameraShakeMaximumDuration), RandomExtensions.GetRandomFloat(new System.Random(), 0, Constants.Common.Camera.CameraShakeMaximumMagnitude));
+                CameraController.Instance.ShakeCamera(RandomExtensions.GetRandomFloat(random, 0, Constants.Common.Camera.CameraShakeMaximumDuration), RandomExtensions.GetRandomFloat(random, 0, Constants.Common.Camera.CameraShakeMaximumMagnitude));
                 // Each shake also speeds the pacer up by 0.01, so the chase gets harder the longer
                 // it lasts.
                 _autoMovingObject.AddAutoMoveSpeed(0.01f);
