@@ -21,14 +21,14 @@ public class HeightMap : MonoBehaviour
 
 	public float step = 1f;
 
-	public float height = 100f;
+	public float height = HEIGHT;
 
-	public float distance = 200f;
+	public float distance = DISTANCE;
 
 	public static HeightMap Find()
 	{
-		GameObject gameObject = GameObject.FindWithTag(TAG);
-		return (!(gameObject != null)) ? null : gameObject.GetComponent<HeightMap>();
+		GameObject taggedObject = GameObject.FindWithTag(TAG);
+		return taggedObject != null ? taggedObject.GetComponent<HeightMap>() : null;
 	}
 
 	[ContextMenu("Calculate")]
@@ -38,23 +38,22 @@ public class HeightMap : MonoBehaviour
 		cols = (int)(area.x / step) + 1;
 		rows = (int)(area.y / step) + 1;
 		heights = new float[cols * rows];
-		offset = base.transform.position - new Vector3(area.x / 2f, 0f, area.y / 2f);
+		offset = transform.position - new Vector3(area.x / 2f, 0f, area.y / 2f);
 		for (int i = 0; i < cols; i++)
 		{
 			for (int j = 0; j < rows; j++)
 			{
-				Vector3 a = offset + new Vector3(step * (float)i, 0f, step * (float)j);
+				Vector3 samplePoint = offset + new Vector3(step * i, 0f, step * j);
 				// Column-major layout, so GetHeight must index the same way, as x * rows + z.
-				int num = i * rows + j;
-				RaycastHit hitInfo;
-				if (Physics.Raycast(a + Vector3.up * height, Vector3.down, out hitInfo, distance, layerMask))
+				int index = i * rows + j;
+				if (Physics.Raycast(samplePoint + Vector3.up * height, Vector3.down, out RaycastHit hitInfo, distance, layerMask))
 				{
-					heights[num] = hitInfo.point.y;
+					heights[index] = hitInfo.point.y;
 				}
 				else
 				{
 					// A miss falls back to this object's own height rather than leaving zero.
-					heights[num] = base.transform.position.y;
+					heights[index] = transform.position.y;
 				}
 			}
 		}
@@ -72,7 +71,7 @@ public class HeightMap : MonoBehaviour
 	private void OnDrawGizmosSelected()
 	{
 		Gizmos.color = Color.yellow;
-		Gizmos.DrawWireCube(base.transform.position, new Vector3(area.x, 0f, area.y));
+		Gizmos.DrawWireCube(transform.position, new Vector3(area.x, 0f, area.y));
 		if (heights != null)
 		{
 			Gizmos.color = Color.green;
@@ -80,9 +79,9 @@ public class HeightMap : MonoBehaviour
 			{
 				for (int j = 0; j < rows; j++)
 				{
-					Vector3 vector = offset + new Vector3(step * (float)i, 0f, step * (float)j);
-					vector.y = GetHeight(vector);
-					Gizmos.DrawCube(vector, Vector3.one * 0.2f);
+					Vector3 samplePoint = offset + new Vector3(step * i, 0f, step * j);
+					samplePoint.y = GetHeight(samplePoint);
+					Gizmos.DrawCube(samplePoint, Vector3.one * 0.2f);
 				}
 			}
 		}
