@@ -25,7 +25,7 @@ public class BackgroundBehaviour : MonoBehaviour
 
         Debug.Log(LevelBorders);
         // A 17.78 by 10 view gives a scale of 19.78 by 12.
-        transform.localScale = new Vector3(Math.Abs(LevelBorders.Right - LevelBorders.Left)/1f, Math.Abs(LevelBorders.Bottom - LevelBorders.Top)/1f, 1);
+        transform.localScale = new Vector3(Math.Abs(LevelBorders.Right - LevelBorders.Left), Math.Abs(LevelBorders.Bottom - LevelBorders.Top), 1);
     }
 
     protected virtual void Update()

@@ -47,8 +47,8 @@ public class CameraController : AObject {
 
 		// Half-height of the orthographic view; horizontal extent is that times aspect, e.g. 5 at
 		// 16:9 gives about 8.9.
-		CamVertExtent = Camera.main.GetComponent<Camera>().orthographicSize;
-		CamHorzExtent = Camera.main.GetComponent<Camera>().aspect * CamVertExtent;
+		CamVertExtent = Camera.main.orthographicSize;
+		CamHorzExtent = Camera.main.aspect * CamVertExtent;
 	}
 
 	internal void UpdateLevelBorders(Limits levelBorders) {

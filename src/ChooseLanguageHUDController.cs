@@ -8,6 +8,6 @@ public class ChooseLanguageHUDController : HUDController {
 
 	public void LoadMainMenu() {
 		// Players who have not passed the tutorial are sent there before the main menu.
-		StartLevelEvent((bool) GameProgress.Data.TutorialPassed ? _mainMenuLevelConfig : _tutorialConfig);
+		StartLevelEvent(GameProgress.Data.TutorialPassed ? _mainMenuLevelConfig : _tutorialConfig);
 	}
 }

@@ -42,22 +42,22 @@ public class MovingToggleGroupCube : StoneUnit
 
         // Only the last adjacent pair decides the flag, so the shape counts as horizontal when the
         // two right-most parts differ in x.
-        List<Transform> result1 = _partsList.OrderBy(x => x.transform.position.x).ToList();
+        List<Transform> result1 = _partsList.OrderBy(x => x.position.x).ToList();
         for (int i = 0; i < result1.Count; i++)
         {
             if (i == 0)
                 continue;
 
-            horizontal = result1[i].transform.position.x > result1[i - 1].transform.position.x;
+            horizontal = result1[i].position.x > result1[i - 1].position.x;
         }
 
-        List<Transform> result2 = _partsList.OrderBy(x => x.transform.position.y).ToList();
+        List<Transform> result2 = _partsList.OrderBy(x => x.position.y).ToList();
         for (int i = 0; i < result2.Count; i++)
         {
             if (i == 0)
                 continue;
 
-            vertical = result2[i].transform.position.y > result2[i - 1].transform.position.y;
+            vertical = result2[i].position.y > result2[i - 1].position.y;
         }
 
         // A horizontal platform checks below every part and stops the whole frame's move as soon
@@ -70,10 +70,10 @@ public class MovingToggleGroupCube : StoneUnit
                 // when moving up and 0.005 down otherwise.
                 Vector3 offset = movementDirection == Vector3.up ? new Vector3(0, 0.005f, 0) : new Vector3(0, -0.005f, 0);
 
-                Vector3 from = result.transform.position + offset +
+                Vector3 from = result.position + offset +
                                movementDirection / 2;
 
-                Debug.DrawLine(result.transform.position, from, Color.red);
+                Debug.DrawLine(result.position, from, Color.red);
                 RaycastHit2D raycast = Physics2D.Linecast(from,
                     from + Constants.Blocks.CheckForNeighbourBlockDistance * Vector3.down,
                     1 << Constants.Common.EarthLayerMask.value);
@@ -96,10 +96,10 @@ public class MovingToggleGroupCube : StoneUnit
                 offset = new Vector3(0, 0.005f, 0);
             }
 
-            Vector3 from = result2[indexMin].transform.position + offset +
+            Vector3 from = result2[indexMin].position + offset +
                            movementDirection / 2;
 
-            Debug.DrawLine(result2[indexMin].transform.position, from, Color.red);
+            Debug.DrawLine(result2[indexMin].position, from, Color.red);
             // The cast points the way the platform moves, away from its end part.
             RaycastHit2D raycast = Physics2D.Linecast(from,
                 from + Constants.Blocks.CheckForNeighbourBlockDistance * movementDirection,

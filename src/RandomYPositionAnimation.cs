@@ -21,10 +21,10 @@ public class RandomYPositionAnimation : AObject
     {
         while (true)
         {
-            _gameObjectToModify.transform.DOLocalMoveY(_minYValue, _duration);
+            _gameObjectToModify.DOLocalMoveY(_minYValue, _duration);
             // The wait matches the tween length so the two legs never overlap.
             yield return new WaitForSeconds(_duration);
-            _gameObjectToModify.transform.DOLocalMoveY(_maxYValue, _duration);
+            _gameObjectToModify.DOLocalMoveY(_maxYValue, _duration);
             yield return new WaitForSeconds(_duration);
         }
     }

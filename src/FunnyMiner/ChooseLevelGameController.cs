@@ -226,7 +226,7 @@ namespace FunnyMiner
                 var positions = PlayerPositions;
                 // The slot is chosen by the current episode number, so that number must be below
                 // the array length (four after the tutorial reset).
-                positions.SetValue((Vector2)PlayerCharacter.position, (int)GameProgress.Data.CurrentEpisode);
+                positions.SetValue((Vector2)PlayerCharacter.position, GameProgress.Data.CurrentEpisode);
                 GameProgress.Data.CaveEnterPosition = positions;
                 GameProgress.Save();
             }
