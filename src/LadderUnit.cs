@@ -15,7 +15,7 @@ public class LadderUnit : CubeUnit
     /// </summary>
     internal void SetColliderAsTrigger(bool enabled)
     {
-        Debug.Log("Name: " + this.name + " enabled: " + enabled);
+        Debug.Log("Name: " + name + " enabled: " + enabled);
         _collider.isTrigger = enabled;
     }
 }

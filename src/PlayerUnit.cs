@@ -124,8 +124,8 @@ public class PlayerUnit : Unit {
     /// </summary>
     private void TouchTheLadder(RaycastHit2D hit) {
         if (hit && hit.collider.GetComponent<LadderUnit>() != null &&
-            this.CurrentlyHittedLadder != hit.collider) {
-            this.CurrentlyHittedLadder = hit.collider;
+            CurrentlyHittedLadder != hit.collider) {
+            CurrentlyHittedLadder = hit.collider;
             hit.collider.gameObject.layer = 0;
             var ladder = hit.collider.GetComponent<LadderUnit>();
             ladder.SetColliderAsTrigger(true);
@@ -195,7 +195,7 @@ public class PlayerUnit : Unit {
 		// Entering any non-icy trigger ends the ice slide and gives control back.
 		if (collider.GetComponent<IcyUnit>() == null) {
 			View.BalanceAnimation(false);
-			this.InteractionAbility = true;
+			InteractionAbility = true;
 		}
 
 		if (collider.GetComponent<ChooseLevelDoorUnit>() != null) {
@@ -221,8 +221,8 @@ public class PlayerUnit : Unit {
         if (collider.GetComponent<IcyUnit>() != null && _view != null) {
             // While on ice, horizontal speed is forced from AutoMoveDirection every physics step.
             _rigidbody.velocity = new Vector2(AutoMoveDirection.x * CurrentPlayerStats.MovementSpeed, _rigidbody.velocity.y);
-            if (this.InteractionAbility) {
-                this.InteractionAbility = false;
+            if (InteractionAbility) {
+                InteractionAbility = false;
                 View.BalanceAnimation(true);
             }
         }

@@ -18,6 +18,6 @@ public class PlusOneNotifier : AObject
     private IEnumerator Co_AutoDestroy()
     {
         yield return new WaitForSeconds(Constants.Blocks.AutoDestroyBlockTime);
-        Destroy(this.gameObject);
+        Destroy(gameObject);
     }
 }

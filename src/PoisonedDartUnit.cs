@@ -46,12 +46,11 @@ public class PoisonedDartUnit : Unit
     private void InstantiateBullet()
     {
         Bullet bullet = Instantiate(_bullet, _firePoint.position, Quaternion.Euler(-transform.forward));
-        Bullet second = bullet.GetComponent<Bullet>();
 
         // The dart ignores the trap's own collider so it does not hit the trap as it spawns.
         Physics2D.IgnoreCollision(bullet.GetComponent<Collider2D>(), _dartUnitCollider);
 
         // The dart travels along the trap's up vector turned 90 degrees about z.
-        second.Init(Quaternion.Euler(0, 0, 90) * transform.up, _bulletSpeed);
+        bullet.Init(Quaternion.Euler(0, 0, 90) * transform.up, _bulletSpeed);
     }
 }

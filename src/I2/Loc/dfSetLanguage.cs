@@ -7,10 +7,6 @@ namespace I2.Loc
         [SerializeField]
         private string Language;
 
-        public dfSetLanguage()
-        {
-        }
-
         public void OnClick()
         {
             // Switch only when the language is available; otherwise the current language is kept
