@@ -6,7 +6,7 @@ using UnityEngine;
 public class Character : AObject
 {
     [SerializeField] internal Unit unit;
-    internal virtual void UpdateBehaviour(float fixedDeltaTime){}
+    internal virtual void UpdateBehaviour(float deltaTime){}
 
     internal virtual void Init(PlayerStats playerStats, View view = null, PadViewController padVc = null)
     {
@@ -15,7 +15,6 @@ public class Character : AObject
 
     private void Update()
     {
-        // Receives the frame delta, whatever the override's parameter is called.
         UpdateBehaviour(Time.deltaTime);
     }
 

@@ -51,13 +51,13 @@ public class GEColorComponent : GEComponent {
         Timer = 0;
         // The lists stay null until Start runs, so a reset before then does nothing.
         if (MeshRenderers != null) {
-            foreach (MeshRenderer mSR in MeshRenderers) {
-                mSR.material.color = _startColor;
+            foreach (MeshRenderer meshRenderer in MeshRenderers) {
+                meshRenderer.material.color = _startColor;
             }
         }
         if (CanvasRenderers != null) {
-            foreach (CanvasRenderer cR in CanvasRenderers) {
-                cR.SetColor (_startColor);
+            foreach (CanvasRenderer canvasRenderer in CanvasRenderers) {
+                canvasRenderer.SetColor (_startColor);
             }
         }
     }
@@ -66,16 +66,16 @@ public class GEColorComponent : GEComponent {
         if (Timer < _emitTime) {
             Timer += deltaTime;
             if (MeshRenderers != null) {
-                foreach (MeshRenderer mSR in MeshRenderers) {
+                foreach (MeshRenderer meshRenderer in MeshRenderers) {
                     // Color.Lerp clamps t to 0..1, so a last step past _emitTime still lands
                     // exactly on endColor: with _emitTime 0.5 and Timer 0.6, t is 1.2 and clamps
                     // to 1.
-                    mSR.material.color = Color.Lerp (_startColor, endColor, Timer / _emitTime);
+                    meshRenderer.material.color = Color.Lerp (_startColor, endColor, Timer / _emitTime);
                 }
             }
             if (CanvasRenderers != null) {
-                foreach (CanvasRenderer cR in CanvasRenderers) {
-                    cR.SetColor (Color.Lerp (_startColor, endColor, Timer / _emitTime));
+                foreach (CanvasRenderer canvasRenderer in CanvasRenderers) {
+                    canvasRenderer.SetColor (Color.Lerp (_startColor, endColor, Timer / _emitTime));
                 }
             }
             return true;

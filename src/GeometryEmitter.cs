@@ -50,7 +50,7 @@ public class GeometryEmitter : AObject
         IsEmitEnabled = false;
 
         // Components are reset only here; emission ending on its own resets nothing.
-        ResetEmmiter();
+        ResetEmitter();
     }
 
     private void InitEmitter()
@@ -61,7 +61,7 @@ public class GeometryEmitter : AObject
         }
     }
 
-    private void ResetEmmiter()
+    private void ResetEmitter()
     {
         for (var i = 0; i < _components.Length; i++)
         {

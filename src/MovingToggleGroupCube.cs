@@ -42,38 +42,38 @@ public class MovingToggleGroupCube : StoneUnit
 
         // Only the last adjacent pair decides the flag, so the shape counts as horizontal when the
         // two right-most parts differ in x.
-        List<Transform> result1 = _partsList.OrderBy(x => x.position.x).ToList();
-        for (int i = 0; i < result1.Count; i++)
+        List<Transform> partsByX = _partsList.OrderBy(x => x.position.x).ToList();
+        for (int i = 0; i < partsByX.Count; i++)
         {
             if (i == 0)
                 continue;
 
-            horizontal = result1[i].position.x > result1[i - 1].position.x;
+            horizontal = partsByX[i].position.x > partsByX[i - 1].position.x;
         }
 
-        List<Transform> result2 = _partsList.OrderBy(x => x.position.y).ToList();
-        for (int i = 0; i < result2.Count; i++)
+        List<Transform> partsByY = _partsList.OrderBy(x => x.position.y).ToList();
+        for (int i = 0; i < partsByY.Count; i++)
         {
             if (i == 0)
                 continue;
 
-            vertical = result2[i].position.y > result2[i - 1].position.y;
+            vertical = partsByY[i].position.y > partsByY[i - 1].position.y;
         }
 
         // A horizontal platform checks below every part and stops the whole frame's move as soon
         // as one part touches earth.
         if (horizontal)
         {
-            foreach (Transform result in result2)
+            foreach (Transform part in partsByY)
             {
                 // The small vertical nudge moves the cast start off the part's own edge, 0.005 up
                 // when moving up and 0.005 down otherwise.
                 Vector3 offset = movementDirection == Vector3.up ? new Vector3(0, 0.005f, 0) : new Vector3(0, -0.005f, 0);
 
-                Vector3 from = result.position + offset +
+                Vector3 from = part.position + offset +
                                movementDirection / 2;
 
-                Debug.DrawLine(result.position, from, Color.red);
+                Debug.DrawLine(part.position, from, Color.red);
                 RaycastHit2D raycast = Physics2D.Linecast(from,
                     from + Constants.Blocks.CheckForNeighbourBlockDistance * Vector3.down,
                     1 << Constants.Common.EarthLayerMask.value);
@@ -86,20 +86,20 @@ public class MovingToggleGroupCube : StoneUnit
         {
             // A vertical platform casts only from its end part: the lowest when moving down, the
             // highest when moving up.
-            int indexMin = 0;
+            int endIndex = 0;
 
             Vector3 offset = new Vector3(0, -0.005f, 0);
 
             if (movementDirection == Vector3.up)
             {
-                indexMin = result2.Count - 1;
+                endIndex = partsByY.Count - 1;
                 offset = new Vector3(0, 0.005f, 0);
             }
 
-            Vector3 from = result2[indexMin].position + offset +
+            Vector3 from = partsByY[endIndex].position + offset +
                            movementDirection / 2;
 
-            Debug.DrawLine(result2[indexMin].position, from, Color.red);
+            Debug.DrawLine(partsByY[endIndex].position, from, Color.red);
             // The cast points the way the platform moves, away from its end part.
             RaycastHit2D raycast = Physics2D.Linecast(from,
                 from + Constants.Blocks.CheckForNeighbourBlockDistance * movementDirection,

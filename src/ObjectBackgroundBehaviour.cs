@@ -30,8 +30,8 @@ public class ObjectBackgroundBehaviour : MonoBehaviour
         {
             // With the follower at (4,3) and the centre at (0,0), the distance is 5 and x is
             // (4-5)*0.05 = -0.05. The follower's z also counts toward the distance.
-            var backObjectSpeed = (XFollowTransform.position.x - Vector3.Distance(XFollowTransform.position, _center)) * 0.05f;
-            background.transform.position  = new Vector3(backObjectSpeed, 0f, 1f);
+            var backgroundX = (XFollowTransform.position.x - Vector3.Distance(XFollowTransform.position, _center)) * 0.05f;
+            background.transform.position  = new Vector3(backgroundX, 0f, 1f);
         }
     }
 }

@@ -18,7 +18,7 @@ public class ParallaxScroll : MonoBehaviour
         // stay unchanged.
         background.material.mainTextureOffset = new Vector2(xOffset, 0);//Move Left, Right
         // Horizontal only; for example, 0.01 times 100 s gives an offset of 1.0.
-        var yOffset2 = Time.timeSinceLevelLoad * foregroundSpeed;
-        foreground.material.mainTextureOffset = new Vector2(yOffset2, 0);//Move Left, Right
+        var foregroundXOffset = Time.timeSinceLevelLoad * foregroundSpeed;
+        foreground.material.mainTextureOffset = new Vector2(foregroundXOffset, 0);//Move Left, Right
     }
 }

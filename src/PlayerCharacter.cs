@@ -10,8 +10,8 @@ public class PlayerCharacter : Character
     private bool CurrentFireInteraction { get; set; }
   
     private ChooseLevelDoorUnit _selectedDoorUnit;
-    private Vector3 _currentMovementDirection;
-    private bool _currentFireInteraction;
+    private Vector3 _keyboardMovementDirection;
+    private bool _keyboardFireInteraction;
     private Rotator _confuseStars;
     private bool _confuse;
     private bool _canMove;
@@ -113,7 +113,7 @@ public class PlayerCharacter : Character
         }
     }
 
-    internal override void UpdateBehaviour(float fixedDeltaTime)
+    internal override void UpdateBehaviour(float deltaTime)
     {
         KeyboardControl();
         Move();
@@ -208,9 +208,9 @@ public class PlayerCharacter : Character
     /// </summary>
     private void UpdateMovementDirection(Vector3 newDirection)
     {
-        if(_currentMovementDirection != newDirection)
+        if(_keyboardMovementDirection != newDirection)
         {
-            _currentMovementDirection = newDirection;
+            _keyboardMovementDirection = newDirection;
             SetMovementDirection(newDirection);
         }
     }
@@ -220,9 +220,9 @@ public class PlayerCharacter : Character
     /// </summary>
     private void UpdateFireInteraction(bool value)
     {
-        if(_currentFireInteraction != value)
+        if(_keyboardFireInteraction != value)
         {
-            _currentFireInteraction = value;
+            _keyboardFireInteraction = value;
             CurrentFireInteraction= value;
         }
     }

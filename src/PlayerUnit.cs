@@ -48,7 +48,7 @@ public class PlayerUnit : Unit {
     /// </summary>
     private Vector3 AutoMoveDirection { get; set; }
 
-    private Collider2D CurrentlyHittedLadder { get; set; }
+    private Collider2D CurrentlyHitLadder { get; set; }
 
     private Transform DefaultParentTransform { get; set; }
 
@@ -124,8 +124,8 @@ public class PlayerUnit : Unit {
     /// </summary>
     private void TouchTheLadder(RaycastHit2D hit) {
         if (hit && hit.collider.GetComponent<LadderUnit>() != null &&
-            CurrentlyHittedLadder != hit.collider) {
-            CurrentlyHittedLadder = hit.collider;
+            CurrentlyHitLadder != hit.collider) {
+            CurrentlyHitLadder = hit.collider;
             hit.collider.gameObject.layer = 0;
             var ladder = hit.collider.GetComponent<LadderUnit>();
             ladder.SetColliderAsTrigger(true);
@@ -140,8 +140,8 @@ public class PlayerUnit : Unit {
     private void OnCollisionEnter2D(Collision2D col) {
         // Airborne contact with a solid ladder makes it a trigger, the same as the linecast path
         // in Move.
-        if (!IsOnGround && col.collider != CurrentlyHittedLadder && col.collider.GetComponent<LadderUnit>() != null) {
-            CurrentlyHittedLadder = col.collider;
+        if (!IsOnGround && col.collider != CurrentlyHitLadder && col.collider.GetComponent<LadderUnit>() != null) {
+            CurrentlyHitLadder = col.collider;
             col.collider.GetComponent<LadderUnit>().SetColliderAsTrigger(true);
         }
         // Only an icicle that has not yet landed kills; a grounded one acts as an obstacle.
@@ -232,7 +232,7 @@ public class PlayerUnit : Unit {
         // Only restored while airborne, so a ladder stays a trigger if the player leaves it while
         // standing on ground.
         if (collider.GetComponent<LadderUnit>() != null && !IsOnGround) {
-            CurrentlyHittedLadder = null;
+            CurrentlyHitLadder = null;
             collider.gameObject.layer = Constants.Common.LadderLayerMask.value;
             collider.GetComponent<LadderUnit>().SetColliderAsTrigger(false);
         }
@@ -311,8 +311,8 @@ public class PlayerUnit : Unit {
         if (hit && hit.collider.GetComponent<Unit>() != null &&
             Time.time > _lastHitTime + CurrentPlayerStats.Cooldown) {
             _lastHitTime = Time.time;
-            var hitted = hit.collider.GetComponent<Unit>();
-            hitted.GetDamage(CurrentPlayerStats.Damage);
+            var hitUnit = hit.collider.GetComponent<Unit>();
+            hitUnit.GetDamage(CurrentPlayerStats.Damage);
         }
 
         _view.SafeSetBoolAnimation("Dig", true);

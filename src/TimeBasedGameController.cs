@@ -59,18 +59,18 @@ public class TimeBasedGameController : GameController {
 
   #region Time Left
   private IEnumerator Co_StartTimeLeftCounter() {
-    int MaxTimeCount = _levelConfig.AvailableTime;
-    bool Rotating = false;
+    int maxTimeCount = _levelConfig.AvailableTime;
+    bool rotating = false;
     int timePassed = 0;
     // Counts down in whole seconds, e.g. 30 available seconds gives 30 updates showing 30 down to
     // 1.
-    while (MaxTimeCount > timePassed) {
+    while (maxTimeCount > timePassed) {
       if (TimeLeftVC != null) {
-        TimeLeftVC.UpdateTime(MaxTimeCount - timePassed);
+        TimeLeftVC.UpdateTime(maxTimeCount - timePassed);
         // Below the low limit each tick emits, while rotation is switched on only once.
-        if (MaxTimeCount - timePassed < Constants.UI.TimeBasedLevelNotificationLowLimit) {
-          if (!Rotating) {
-            Rotating = true;
+        if (maxTimeCount - timePassed < Constants.UI.TimeBasedLevelNotificationLowLimit) {
+          if (!rotating) {
+            rotating = true;
             TimeLeftVC.SetRotating(true);
           }
           TimeLeftVC.Emit();
@@ -83,7 +83,7 @@ public class TimeBasedGameController : GameController {
     }
 
     //Double check for appropriate update
-    float delta = MaxTimeCount - Time.timeSinceLevelLoad;
+    float delta = maxTimeCount - Time.timeSinceLevelLoad;
     if (delta < 0f) {
       TimeLeftVC.UpdateTime(0);
       TimePassedEventHandler();
