@@ -232,14 +232,14 @@ public class PlayerCharacter : Character
         var horizontalValue = Input.GetAxis("Horizontal");
         var verticalValue = Input.GetAxis("Vertical");
         
-        float mHorizontal = Mathf.Abs (horizontalValue);
-        float mVertical = Mathf.Abs (verticalValue);
+        float horizontalStrength = Mathf.Abs (horizontalValue);
+        float verticalStrength = Mathf.Abs (verticalValue);
         
         // The stronger axis wins and a tie goes to vertical; for example, 0.3 and 0.3 gives up or
         // down.
-        if (mHorizontal > 0 || mVertical > 0) {
+        if (horizontalStrength > 0 || verticalStrength > 0) {
 
-            if (mHorizontal > mVertical) {
+            if (horizontalStrength > verticalStrength) {
 
                 // Confusion reverses every direction.
                 if (!_confuse)

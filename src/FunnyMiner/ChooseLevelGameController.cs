@@ -45,15 +45,15 @@ namespace FunnyMiner
                 {
                     MoveToLevelVc = ViewControllerExtensions.InstantiateViewController<MoveToLevelViewController>(null);
                     ViewManager.Instance.AddViewController(MoveToLevelVc);
-                    MoveToLevelVc.Init(GetLevelDoorsPositions, arg =>
+                    MoveToLevelVc.Init(GetLevelDoorsPositions, doorPosition =>
                     {
                         ViewManager.Instance.RemoveViewController(MoveToLevelVc);
                         // The pacer flies to the chosen door at speed 100 while the camera follows
                         // it; its completion callback hands the camera back to the miner.
-                        _autoMovingObject.Init(new Vector3(arg.x, 0, 0), 100f, () => CameraController.Instance.Init(PlayerCharacter.goTransform, PlayerCharacter.goTransform,  GetLevelBorders(_defaultLevelField)));
+                        _autoMovingObject.Init(new Vector3(doorPosition.x, 0, 0), 100f, () => CameraController.Instance.Init(PlayerCharacter.goTransform, PlayerCharacter.goTransform,  GetLevelBorders(_defaultLevelField)));
                         CameraController.Instance.Init(_autoMovingObject.transform, _autoMovingObject.transform, GetLevelBorders(_defaultLevelField));
                         // The miner is teleported straight away; only the camera is animated.
-                        PlayerCharacter.position = arg;
+                        PlayerCharacter.position = doorPosition;
                     });
                 }
             });
