@@ -59,8 +59,12 @@ public class PlayerView : View {
 
     internal void FreezeAnimation(Unit unit, bool active) {
         // The freeze object is optional; without it, freezing shows nothing.
-        InstantiatedFreeze?.gameObject.SetActive(active);
-        if (active && InstantiatedFreeze != null) {
+        if (_freezeObject == null) {
+            return;
+        }
+
+        InstantiatedFreeze.gameObject.SetActive(active);
+        if (active) {
             InstantiatedFreeze.transform.SetParent(unit.transform);
             InstantiatedFreeze.transform.localPosition = Vector3.zero;
         }
